@@ -1,0 +1,59 @@
+// Stand-in for the Tapsell mediation SDK's rewarded ads (Tapsell.Mediation; the SDK and its ad
+// network are not available here): a rewarded ad stand-in, no ad network. Every answer comes on a
+// later frame through UnityEngine.Engine.Later, as the SDK's callbacks would: a request succeeds with
+// a fresh ad id, and showing that ad reports impression, then rewarded, then closed (Completed).
+// Showing an id that was not handed out by a request, or was already shown, reports a show failure.
+
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace Tapsell.Mediation
+{
+    public static class Tapsell
+    {
+        private static int lastAdNumber;
+        private static readonly HashSet<string> readyAds = new HashSet<string>();
+
+        /// <summary>Answers onSuccess with a fresh ad id on the next frame (onFailure is never called).</summary>
+        public static void RequestRewardedAd(string zoneId, Action<string> onSuccess, Action onFailure)
+        {
+            lastAdNumber++;
+            string adId = "rewarded-ad-" + lastAdNumber;
+            readyAds.Add(adId);
+            Engine.Later(() => onSuccess?.Invoke(adId));
+        }
+
+        /// <summary>
+        /// On the next frame: impression, rewarded, closed(Completed) for a requested ad (onClick is
+        /// never called: nobody clicks); onFailed for any other id.
+        /// </summary>
+        public static void ShowRewardedAd(string adId, Action onImpression, Action onClick,
+            Action<Show.ShowCompletionState> onClosed, Action<string> onFailed, Action onRewarded)
+        {
+            bool ready = adId != null && readyAds.Remove(adId);
+            Engine.Later(() =>
+            {
+                if (!ready)
+                {
+                    onFailed?.Invoke("no ad ready with id " + adId);
+                    return;
+                }
+                onImpression?.Invoke();
+                onRewarded?.Invoke();
+                onClosed?.Invoke(Show.ShowCompletionState.Completed);
+            });
+        }
+    }
+}
+
+namespace Tapsell.Mediation.Show
+{
+    /// <summary>How a shown ad was closed.</summary>
+    public enum ShowCompletionState
+    {
+        Completed,
+        Skipped,
+        Unknown
+    }
+}
