@@ -1,8 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using Dalsaza;
-using Dalsaza.Client.Achive.Admin;
-using Dalsaza.Client.Goals;
 using Dalsaza.Client.Sound;
 using Dalsaza.Helper.Singleton;
 using UnityEngine;
@@ -13,7 +11,7 @@ public class ButtonController : MonoBehaviour
 {
     public UnityAction onClick;
     public Button btn;
-    public SpecialData.Sound.SFx sfx;
+    public Dalsaza.SpecialData.Sound.SFx sfx;
     public float delay = 0.5f;
 
     /// <summary>

@@ -268,6 +268,6 @@ public class BuyerManager : MonoBehaviour
 
     internal void EndLevel()
     {
-
+        callEndGame = true;
     }
 }

@@ -40,6 +40,7 @@ namespace Dalsaza.system.Currency
 
             public void ShowBuy()
             {
+                MessageController.instance.Show(msg, noCurrency.Invoke);
             }
 
             /// <summary>

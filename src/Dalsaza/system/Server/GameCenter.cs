@@ -9,7 +9,8 @@ namespace Dalsaza.system.Server
     {
         public static GameCenter instance;
         public static readonly int delaySend = 60;
-        public static readonly string url_Main = "https://gamecenter.example/";
+        public static readonly int GameID = 1;
+        public static readonly string url_Main = (Environment.GetEnvironmentVariable("GAMECENTER_URL") ?? "https://gamecenter.example/").TrimEnd('/') + "/";
         public static readonly string url_Guest = "http://203.0.113.10:8011/auth/guest/signin";
         public static readonly string url_SendScore = "http://203.0.113.10:8011/games/score";
         public static readonly string url_Register = "https://api.gamecenter.example/api/user/register";

@@ -7,7 +7,6 @@ using UnityEngine;
 using Dalsaza.Tool.Request;
 using Dalsaza.Tool.ObjectPool;
 using CodeStage.AntiCheat.ObscuredTypes;
-using UnityEngine.Android;
 using UnityEngine.UI;
 
 namespace Dalsaza.system.Server
@@ -86,7 +85,7 @@ namespace Dalsaza.system.Server
         private IEnumerator sendScore(ObscuredInt _value, ScoreType _type)
         {
             Score scoreData = new Score();
-            scoreData.game_id = SpecialData.GameID;
+            scoreData.game_id = GameCenter.GameID;
             switch (_type)
             {
                 case ScoreType.score_1: scoreData.score_1 = _value; break;
@@ -124,7 +123,7 @@ namespace Dalsaza.system.Server
         {
             loading_Panel.SetActive(true);
             Get get = new Get();
-            yield return get.Send(string.Format(GameCenter.url_Main + url_LeaderBord, SpecialData.GameID, countplayer,_type.ToString(),leage.name), GameCenter.key);
+            yield return get.Send(string.Format(GameCenter.url_Main + url_LeaderBord, GameCenter.GameID, countplayer,_type.ToString(),leage.name), GameCenter.key);
             RootLeaderBord data = JsonConvert.DeserializeObject<RootLeaderBord>(get.result);
             if (data.status == "successful")
             {

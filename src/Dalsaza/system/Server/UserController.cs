@@ -29,7 +29,7 @@ namespace Dalsaza.system.Server
             GameCenter.ConfigUSer config = new GameCenter.ConfigUSer()
             {
                 device_id = SystemInfo.deviceUniqueIdentifier,
-                game_id = SpecialData.GameID
+                game_id = GameCenter.GameID
             };
             Post post = new Post();
             yield return post.Send(GameCenter.url_Main + url_Guest, JsonConvert.SerializeObject(config),"");

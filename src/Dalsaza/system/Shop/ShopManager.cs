@@ -33,6 +33,7 @@ namespace Dalsaza.system.Shop
                 GameAnalyticsSDK.GameAnalytics.NewDesignEvent(storeType.ToString());
                 PlayerPrefs.SetInt("MarketLog", 1);
             }
+            Init();
         }
         private void Awake()
         {
@@ -60,7 +61,7 @@ namespace Dalsaza.system.Shop
         private void OnReceiveSkuDetails(Result<List<SKUDetails>> result)
         {
             Debug.Log(result.message + ", " + result.stackTrace);
-            if (result.status == Bazaar.Status.Success)
+            if (result.status == Status.Success)
             {
                 foreach (SKUDetails skuDetail in result.data)
                 {
@@ -73,7 +74,7 @@ namespace Dalsaza.system.Shop
         }
         private void OnPuschaseComplete(Result<PurchaseInfo> result)
         {
-            if (result.status == Bazaar.Status.Success)
+            if (result.status == Status.Success)
             {
                 Debug.Log(result.data.ToString());
                 payment.Consume(result.data.purchaseToken, OnConsumeComlete);
@@ -81,7 +82,7 @@ namespace Dalsaza.system.Shop
         }
         private void OnConsumeComlete(Result<bool> result)
         {
-            if (result.status == Bazaar.Status.Success)
+            if (result.status == Status.Success)
             {
                 GameAnalyticsSDK.GameAnalytics.NewBusinessEvent("USD", (int)(float)(float)item.price, "Gem Pack", item.name, "Game Play");
                 AddReward(item, "Shop", "");
