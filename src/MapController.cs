@@ -49,8 +49,6 @@ public class MapController : MonoBehaviour
 
         win_panel.SetActive(false);
         lose_panel.SetActive(false);
-
-        SoundController.Instance.Play((int)GameManager.level.music);
     }
 
     /// <summary>

@@ -79,6 +79,7 @@ namespace UnityEngine
             while (Time.NextFixedStep()) Broadcast("FixedUpdate");
             RunStarts();
             Broadcast("Update");
+            Networking.UnityWebRequest.WaitInFlight();
             Coroutine.RunAll();
             Broadcast("LateUpdate");
             while (doomed.Count > 0)

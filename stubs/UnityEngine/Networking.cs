@@ -115,8 +115,19 @@ namespace UnityEngine.Networking
                 Finish(Result.ConnectionError, 0, e.Message, null, op);
                 return op;
             }
+            Interlocked.Increment(ref inFlight);
             Task.Run(() => Run(message, op));
             return op;
+        }
+
+        private static int inFlight;
+
+        /// The host's frames run faster than real time, so a frame waits (10 s at most) for the
+        /// requests in flight: the network answers within a frame.
+        internal static void WaitInFlight()
+        {
+            var until = DateTime.UtcNow.AddSeconds(10);
+            while (Volatile.Read(ref inFlight) > 0 && DateTime.UtcNow < until) Thread.Sleep(1);
         }
 
         private HttpRequestMessage BuildMessage()
@@ -162,7 +173,7 @@ namespace UnityEngine.Networking
             {
                 Finish(Result.ConnectionError, 0, "Cannot connect to destination host", null, op);
             }
-            finally { message.Dispose(); }
+            finally { message.Dispose(); Interlocked.Decrement(ref inFlight); }
         }
 
         private void Finish(Result outcome, long code, string errorText, byte[] body, UnityWebRequestAsyncOperation op)
