@@ -330,7 +330,8 @@ namespace Example
             return true;
         }
 
-        /// What a player would see of the object itself: texts, images, sprites, buttons, sounds.
+        /// What a player would see of the object itself: texts, images, sprites, buttons, sounds (every
+        /// clip playing on it), a camera's zoom, an effect playing.
         static string Parts(GameObject go)
         {
             var parts = new List<string>();
@@ -350,8 +351,13 @@ namespace Example
                     + (sr.enabled ? "" : " hidden"));
             Button button = go.GetComponent<Button>();
             if (button != null) parts.Add("button=" + (button.interactable && button.enabled ? "on" : "off"));
-            AudioSource audio = go.GetComponent<AudioSource>();
-            if (audio != null && audio.isPlaying) parts.Add("playing=" + (audio.clip != null ? audio.clip.name : "none"));
+            string[] playing = go.GetComponents<AudioSource>().Where(a => a.isPlaying)
+                .Select(a => a.clip != null ? a.clip.name : "none").ToArray();
+            if (playing.Length > 0) parts.Add("playing=" + string.Join(",", playing));
+            Camera camera = go.GetComponent<Camera>();
+            if (camera != null) parts.Add("size=" + F(camera.orthographicSize));
+            ParticleSystem particles = go.GetComponent<ParticleSystem>();
+            if (particles != null && particles.isPlaying) parts.Add("particles");
             return string.Join(" ", parts);
         }
 

@@ -101,9 +101,8 @@ public class CameraController : MonoBehaviour
 
     private void SetDefaultCameraZoom()
     {
-        // Height over width; the test compares with 0.5625 (9/16) and 0.5 (9/18) and picks the
-        // closer one.
-        float aspect = Screen.height * 1f / Screen.width;
+        // Width over height, compared with 0.5625 (9/16) and 0.5 (9/18); the closer one wins.
+        float aspect = Screen.width * 1f / Screen.height;
 
         if (Mathf.Abs(aspect - 0.5625f) < Mathf.Abs(aspect - 0.5f))
             Camera.main.orthographicSize = defaultAspect9_16;

@@ -121,8 +121,8 @@ public class DeliveryController : MonoBehaviour, Model.Machin
     public void SendTrash(PlaceController _place)
     {
         select = _place;
-        SendItem(1, Vector3.zero);
-        GameManager.level.SendTrash();
+        if (SendItem(1, Vector3.zero))
+            GameManager.level.SendTrash();
     }
     public bool SendItem(int _count, Vector3 _pos)
     {

@@ -70,9 +70,9 @@ public class EnergySystem : MonoBehaviour
                 JsonConvert.SerializeObject(DateTime.Now)));
             print(lastDate);
             var timex = DateTime.Now - lastDate;
-            // Example: timeFillHeart 20, 65 s away gives 3 units, capped at capecity.
+            // Example: timeFillHeart 20, 65 s away gives 3 units, capped at what the meter lacks.
             ObscuredUInt nowAdd = (ObscuredUInt)Math.Clamp((ObscuredUInt)(timex.TotalSeconds / timeFillHeart), 0,
-                capecity);
+                capecity - nowHp);
             AddHp(nowAdd);
             print(timex.TotalSeconds + "s _ " + nowAdd);
 
@@ -86,6 +86,7 @@ public class EnergySystem : MonoBehaviour
                     AddHp(1);
                 timeCash = timeFillHeart;
             }
+            UpdateShower();
         }
 
         CurrencyManager.Instance.data.currencies[(int) type.type].AddShower(UpdateValue,

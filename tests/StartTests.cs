@@ -13,6 +13,7 @@ public class StartTests
         Assert.Contains("MapItem1: image=MapItem button=on", map);
         Assert.Contains("CoinCounterText: text=\"50\"", map);
         Assert.Contains("EnergyTimer: text=\"پر\"", map);
+        Assert.Contains("Level: inactive", game.Do("show Level"));
         Assert.Contains("Key updated", game.StartOutput + map);
         game.Do("quit");
 

@@ -1,7 +1,8 @@
 // Stand-in for Unity's coroutine types: YieldInstruction, WaitForSeconds, WaitForSecondsRealtime,
 // AsyncOperation and Coroutine (engine not available here). A coroutine runs at once up to its
 // first yield, then is resumed by Engine.Frame after Update (at most once a frame):
-// null waits a frame, WaitForSeconds scaled time, WaitForSecondsRealtime unscaled time, an
+// null waits a frame; a timed wait that has run out resumes in that pass, even in the frame it
+// began (a WaitForSeconds(0) started in FixedUpdate resumes after that frame's Update); WaitForSeconds scaled time, WaitForSecondsRealtime unscaled time, an
 // IEnumerator runs to its end first, an AsyncOperation until isDone, a Coroutine until it ends.
 // It stops when its behaviour's object is deactivated or destroyed, or on an exception (logged).
 using System;
@@ -104,7 +105,7 @@ namespace UnityEngine
             {
                 if (c.done) continue;
                 if (c.owner.destroyed || !c.owner.go.activeInHierarchy) { c.Stop(); continue; }
-                if (c.lastFrame != Time.frameCount && c.Ready()) c.Step();
+                if ((c.lastFrame != Time.frameCount || c.wait is WaitForSeconds || c.wait is WaitForSecondsRealtime) && c.Ready()) c.Step();
             }
             Engine.coroutines.RemoveAll(c => c.done);
         }

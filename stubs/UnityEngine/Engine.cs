@@ -36,7 +36,7 @@ namespace UnityEngine
 
         // ---- host API ----
 
-        /// JSON file for PlayerPrefs: loaded when set, written at PlayerPrefs.Save and Quit.
+        /// JSON file for PlayerPrefs: loaded when set, written at PlayerPrefs.Save, Pause(true) and Quit.
         public static string PrefsFile
         {
             get => prefsFile;
@@ -63,6 +63,7 @@ namespace UnityEngine
             Time.Reset();
             Input.Reset();
             PlayerPrefs.Reset(prefsFile);
+            SceneManagement.SceneManager.SetActiveSceneName("Main");
             ResetGameStatics();
         }
 
@@ -112,8 +113,13 @@ namespace UnityEngine
             lock (laterLock) later.Add(action);
         }
 
-        /// OnApplicationPause(paused) on every awoken behaviour of an active scene object.
-        public static void Pause(bool paused) => SendAll("OnApplicationPause", paused);
+        /// OnApplicationPause(paused) on every awoken behaviour of an active scene object; going to the
+        /// background (paused) then writes PlayerPrefs, as Unity's mobile players do.
+        public static void Pause(bool paused)
+        {
+            SendAll("OnApplicationPause", paused);
+            if (paused) PlayerPrefs.Flush();
+        }
 
         /// OnApplicationQuit on every awoken behaviour of an active scene object, then PlayerPrefs written.
         public static void Quit()

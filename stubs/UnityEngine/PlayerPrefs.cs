@@ -1,7 +1,7 @@
 // Stand-in for Unity's UnityEngine.PlayerPrefs (engine not available here): ints, floats and strings
 // by key, in memory; kept in a JSON file when the host names one (Engine.PrefsFile), written at
-// PlayerPrefs.Save and when the game quits. A key holds one value of one type: reading it as another
-// type gives the default, as in Unity.
+// PlayerPrefs.Save, when the game goes to the background (paused) and when it quits. A key holds
+// one value of one type: reading it as another type gives the default, as in Unity.
 using System;
 using System.Collections.Generic;
 using System.IO;
