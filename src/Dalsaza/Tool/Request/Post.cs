@@ -13,10 +13,11 @@ namespace Dalsaza.Tool.Request
     public class Post
     {
         public string result;
+        protected string method = GameCenter.PostString;
 
         public IEnumerator Send(string _url, string _json, string _key)
         {
-            using (UnityWebRequest request = new UnityWebRequest(_url, GameCenter.PostString))
+            using (UnityWebRequest request = new UnityWebRequest(_url, method))
             {
                 request.uploadHandler = new UploadHandlerRaw(Encoding.UTF8.GetBytes(_json));
                 request.downloadHandler = new DownloadHandlerBuffer();
@@ -27,7 +28,7 @@ namespace Dalsaza.Tool.Request
                 yield return request.SendWebRequest();
 
                 if (request.result != UnityWebRequest.Result.Success)
-                    Debug.LogError("POST " + _url + " : " + request.error);
+                    Debug.LogError(method + " " + _url + " : " + request.error);
                 result = request.downloadHandler.text;
             }
         }

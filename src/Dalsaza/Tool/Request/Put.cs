@@ -1,35 +1,15 @@
-using System.Collections;
-using System.Text;
 using Dalsaza.system.Server;
-using UnityEngine;
-using UnityEngine.Networking;
 
 namespace Dalsaza.Tool.Request
 {
     /// <summary>
-    /// A PUT of a JSON body to the game center; result is the body of the answer (empty when none
-    /// came).
+    /// A PUT of a JSON body to the game center, sent as Post sends it.
     /// </summary>
-    public class Put
+    public class Put : Post
     {
-        public string result;
-
-        public IEnumerator Send(string _url, string _json, string _key)
+        public Put()
         {
-            using (UnityWebRequest request = new UnityWebRequest(_url, GameCenter.PutString))
-            {
-                request.uploadHandler = new UploadHandlerRaw(Encoding.UTF8.GetBytes(_json));
-                request.downloadHandler = new DownloadHandlerBuffer();
-                request.SetRequestHeader(GameCenter.ContentType, GameCenter.ApplicationJson);
-                if (!string.IsNullOrEmpty(_key))
-                    request.SetRequestHeader(GameCenter.AuthorizationUser, _key);
-
-                yield return request.SendWebRequest();
-
-                if (request.result != UnityWebRequest.Result.Success)
-                    Debug.LogError("PUT " + _url + " : " + request.error);
-                result = request.downloadHandler.text;
-            }
+            method = GameCenter.PutString;
         }
     }
 }
