@@ -2,19 +2,13 @@
 // servers are not available here): each event call prints one line through UnityEngine.Debug.Log
 // instead of sending it, e.g. "GameAnalytics design: Start:Main:L1:0". The SDK's other enums
 // (GAAdAction, GAAdType, GAAdError) are in src/GameAnalyticsSDK.
-
 using System.Globalization;
 using UnityEngine;
 
 namespace GameAnalyticsSDK
 {
-    /// <summary>Direction of a resource event: currency gained (Source) or spent (Sink).</summary>
-    public enum GAResourceFlowType
-    {
-        Undefined = 0,
-        Source = 1,
-        Sink = 2
-    }
+    /// Direction of a resource event: currency gained (Source) or spent (Sink).
+    public enum GAResourceFlowType { Source = 1, Sink = 2 }
 
     public static class GameAnalytics
     {

@@ -1,9 +1,7 @@
 // Stand-in for the Tapsell mediation SDK's rewarded ads (Tapsell.Mediation; the SDK and its ad
-// network are not available here): a rewarded ad stand-in, no ad network. Every answer comes on a
-// later frame through UnityEngine.Engine.Later, as the SDK's callbacks would: a request succeeds with
-// a fresh ad id, and showing that ad reports impression, then rewarded, then closed (Completed).
+// network are not available here). Every answer comes on a later frame through
+// UnityEngine.Engine.Later, as the SDK's callbacks would: a request succeeds with a fresh ad id, and showing that ad reports impression, then rewarded, then closed (Completed).
 // Showing an id that was not handed out by a request, or was already shown, reports a show failure.
-
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -15,7 +13,7 @@ namespace Tapsell.Mediation
         private static int lastAdNumber;
         private static readonly HashSet<string> readyAds = new HashSet<string>();
 
-        /// <summary>Answers onSuccess with a fresh ad id on the next frame (onFailure is never called).</summary>
+        /// Answers onSuccess with a fresh ad id on the next frame (onFailure is never called).
         public static void RequestRewardedAd(string zoneId, Action<string> onSuccess, Action onFailure)
         {
             lastAdNumber++;
@@ -24,10 +22,8 @@ namespace Tapsell.Mediation
             Engine.Later(() => onSuccess?.Invoke(adId));
         }
 
-        /// <summary>
         /// On the next frame: impression, rewarded, closed(Completed) for a requested ad (onClick is
         /// never called: nobody clicks); onFailed for any other id.
-        /// </summary>
         public static void ShowRewardedAd(string adId, Action onImpression, Action onClick,
             Action<Show.ShowCompletionState> onClosed, Action<string> onFailed, Action onRewarded)
         {
@@ -49,11 +45,5 @@ namespace Tapsell.Mediation
 
 namespace Tapsell.Mediation.Show
 {
-    /// <summary>How a shown ad was closed.</summary>
-    public enum ShowCompletionState
-    {
-        Completed,
-        Skipped,
-        Unknown
-    }
+    public enum ShowCompletionState { Completed }
 }

@@ -4,17 +4,11 @@
 
 namespace TMPro
 {
-    /// <summary>UI text component: holds the string it would display.</summary>
-    public class TextMeshProUGUI : UnityEngine.MonoBehaviour
-    {
-        public string text;
-    }
+    public class TextMeshProUGUI : UnityEngine.MonoBehaviour { public string text; }
 }
 
 namespace RTLTMPro
 {
-    /// <summary>Right-to-left text component. The stand-in keeps the string as given (no shaping).</summary>
-    public class RTLTextMeshPro : TMPro.TextMeshProUGUI
-    {
-    }
+    /// Keeps the string as given (no shaping).
+    public class RTLTextMeshPro : TMPro.TextMeshProUGUI { }
 }

@@ -21,7 +21,6 @@ using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
-using System.Threading;
 using System.Threading.Tasks;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
@@ -77,12 +76,9 @@ namespace GameCenterServer
         /// <summary>The base address, e.g. "http://127.0.0.1:18765/"; the routes are relative to it.</summary>
         public string Url { get; }
 
-        public int Port { get; }
-
         private Server(HttpListener listener, int port)
         {
             this.listener = listener;
-            Port = port;
             Url = "http://127.0.0.1:" + port + "/";
         }
 

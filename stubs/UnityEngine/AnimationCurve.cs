@@ -1,50 +1,26 @@
 // Stand-in for Unity's UnityEngine.AnimationCurve and Keyframe (engine not available here): keys by
 // time, evaluated linearly between neighbouring keys and held flat before the first and after the last.
-// Tangents are kept but not used for the shape.
 using System;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
     public struct Keyframe
     {
-        public float time, value, inTangent, outTangent;
+        public float time, value;
 
-        public Keyframe(float time, float value) { this.time = time; this.value = value; inTangent = 0; outTangent = 0; }
-        public Keyframe(float time, float value, float inTangent, float outTangent)
-        { this.time = time; this.value = value; this.inTangent = inTangent; this.outTangent = outTangent; }
+        public Keyframe(float time, float value) { this.time = time; this.value = value; }
     }
 
     [Serializable]
     public class AnimationCurve
     {
-        /// Kept sorted by time.
-        public Keyframe[] keys = new Keyframe[0];
+        /// Sorted by time.
+        public Keyframe[] keys;
 
-        public AnimationCurve() { }
-        public AnimationCurve(params Keyframe[] keys) { SetKeys(keys); }
-
-        public int length => keys.Length;
-
-        public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd) =>
-            new AnimationCurve(new Keyframe(timeStart, valueStart), new Keyframe(timeEnd, valueEnd));
-
-        public static AnimationCurve Constant(float timeStart, float timeEnd, float value) =>
-            new AnimationCurve(new Keyframe(timeStart, value), new Keyframe(timeEnd, value));
-
-        /// Adds a key and returns its index.
-        public int AddKey(float time, float value)
+        public AnimationCurve(params Keyframe[] keys)
         {
-            var list = new List<Keyframe>(keys) { new Keyframe(time, value) };
-            SetKeys(list.ToArray());
-            return Array.FindIndex(keys, k => k.time == time);
-        }
-
-        private void SetKeys(Keyframe[] source)
-        {
-            var sorted = (Keyframe[])(source ?? new Keyframe[0]).Clone();
-            Array.Sort(sorted, (a, b) => a.time.CompareTo(b.time));
-            keys = sorted;
+            this.keys = (Keyframe[])keys.Clone();
+            Array.Sort(this.keys, (a, b) => a.time.CompareTo(b.time));
         }
 
         public float Evaluate(float time)

@@ -9,24 +9,18 @@ namespace UnityEngine
         public float orthographicSize = 5f;
         public bool orthographic = true;
 
-        /// The first enabled camera, of an active scene object, tagged "MainCamera"; failing that
-        /// (a leniency) the first enabled one.
+        /// The first enabled camera, of an active scene object, tagged "MainCamera".
         public static Camera main
         {
             get
             {
-                Camera first = null;
                 foreach (Camera c in Engine.SceneObjects<Camera>(false))
-                {
-                    if (!c.enabled) continue;
-                    if (c.go.tag == "MainCamera") return c;
-                    if (first is null) first = c;
-                }
-                return first;
+                    if (c.enabled && c.go.tag == "MainCamera") return c;
+                return null;
             }
         }
 
-        private float UnitsPerPixel => Screen.height == 0 ? 0f : 2f * orthographicSize / Screen.height;
+        private float UnitsPerPixel => 2f * orthographicSize / Screen.height;
 
         /// z of the result = camera z + p.z (p.z is the distance in front of the camera).
         public Vector3 ScreenToWorldPoint(Vector3 p)
@@ -41,7 +35,6 @@ namespace UnityEngine
         {
             Vector3 c = transform.position;
             float u = UnitsPerPixel;
-            if (u == 0) return new Vector3(Screen.width / 2f, Screen.height / 2f, w.z - c.z);
             return new Vector3((w.x - c.x) / u + Screen.width / 2f, (w.y - c.y) / u + Screen.height / 2f, w.z - c.z);
         }
     }

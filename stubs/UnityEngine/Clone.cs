@@ -34,21 +34,8 @@ namespace UnityEngine
         {
             if (!Object.Alive(original)) throw new ArgumentException("The Object you want to instantiate is null.");
             var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
-            GameObject source = original as GameObject ?? (original as Component)?.gameObject;
-            if (source is null)
-            {
-                Object copy = (Object)New(original.GetType());
-                map[original] = copy;
-                CopyFields(original, copy, map, 0);
-                copy.objName = original.name + "(Clone)";
-                if (copy is ScriptableObject)
-                {
-                    Engine.Send(copy, "Awake");
-                    Engine.Send(copy, "OnEnable");
-                }
-                return copy;
-            }
-
+            // The game instantiates GameObjects and components only.
+            GameObject source = original as GameObject ?? ((Component)original).gameObject;
             GameObject root;
             Engine.suspend++;
             try

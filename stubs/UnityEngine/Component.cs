@@ -1,7 +1,6 @@
 // Stand-in for Unity's UnityEngine.Component, Behaviour, MonoBehaviour and ScriptableObject
 // (engine not available here). The messages (Awake, OnEnable, Start, Update, ...) are called by
 // Engine through reflection; MonoBehaviour keeps the lifecycle flags and starts coroutines.
-using System;
 using System.Collections;
 
 namespace UnityEngine
@@ -11,13 +10,9 @@ namespace UnityEngine
         internal GameObject go;
 
         public GameObject gameObject => go;
-        public Transform transform => go?.transform;
+        public Transform transform => go.transform;
 
-        public override string name
-        {
-            get => go is null ? objName : go.name;
-            set { if (go is null) objName = value; else go.name = value; }
-        }
+        public override string name { get => go.name; set => go.name = value; }
 
         public T GetComponent<T>() => go.GetComponent<T>();
     }
@@ -46,8 +41,7 @@ namespace UnityEngine
         /// Runs the routine now up to its first yield, then once a frame after Update (see Coroutine).
         public Coroutine StartCoroutine(IEnumerator routine)
         {
-            if (routine == null) throw new ArgumentNullException(nameof(routine));
-            if (destroyed || go is null || !go.activeInHierarchy)
+            if (destroyed || !go.activeInHierarchy)
             {
                 Debug.LogError("Coroutine couldn't be started because the game object '" + name + "' is inactive!");
                 return null;

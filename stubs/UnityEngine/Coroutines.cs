@@ -1,39 +1,37 @@
-// Stand-in for Unity's coroutine types: YieldInstruction, WaitForSeconds, WaitForSecondsRealtime,
-// AsyncOperation and Coroutine (engine not available here). A coroutine runs at once up to its
-// first yield, then is resumed by Engine.Frame after Update (at most once a frame):
-// null waits a frame; a timed wait that has run out resumes in that pass, even in the frame it
-// began (a WaitForSeconds(0) started in FixedUpdate resumes after that frame's Update); WaitForSeconds scaled time, WaitForSecondsRealtime unscaled time, an
-// IEnumerator runs to its end first, an AsyncOperation until isDone, a Coroutine until it ends.
-// It stops when its behaviour's object is deactivated or destroyed, or on an exception (logged).
+// Stand-in for Unity's coroutine types: WaitForSeconds, WaitForSecondsRealtime, AsyncOperation and
+// Coroutine (engine not available here). A coroutine runs at once up to its first yield, then is
+// resumed by Engine.Frame after Update (at most once a frame): null waits a frame; WaitForSeconds
+// scaled time, WaitForSecondsRealtime unscaled time, and one that has run out resumes in that pass,
+// even in the frame it began (a WaitForSeconds(0) started in FixedUpdate resumes after that frame's
+// Update); an IEnumerator runs to its end first, an AsyncOperation until isDone. It stops when its
+// behaviour's object is deactivated or destroyed, or on an exception (logged).
 using System;
 using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public class YieldInstruction { }
-
-    public sealed class WaitForSeconds : YieldInstruction
+    public sealed class WaitForSeconds
     {
         internal readonly float seconds;
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
 
-    public class WaitForSecondsRealtime : YieldInstruction
+    public class WaitForSecondsRealtime
     {
-        public float waitTime { get; set; }
-        public WaitForSecondsRealtime(float time) { waitTime = time; }
+        internal readonly float seconds;
+        public WaitForSecondsRealtime(float time) { seconds = time; }
     }
 
     /// Done once MarkDone is called (from any thread).
-    public class AsyncOperation : YieldInstruction
+    public class AsyncOperation
     {
         private volatile bool done;
         public bool isDone => done;
         internal void MarkDone() { done = true; }
     }
 
-    public sealed class Coroutine : YieldInstruction
+    public sealed class Coroutine
     {
         internal readonly MonoBehaviour owner;
         private readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
@@ -67,7 +65,7 @@ namespace UnityEngine
                 wait = top.Current;
                 if (wait is IEnumerator nested) { stack.Push(nested); continue; }
                 if (wait is WaitForSeconds w) until = Time.now + w.seconds;
-                else if (wait is WaitForSecondsRealtime r) until = Time.unscaledNow + r.waitTime;
+                else if (wait is WaitForSecondsRealtime r) until = Time.unscaledNow + r.seconds;
                 return;
             }
             Stop();
@@ -80,7 +78,6 @@ namespace UnityEngine
                 case WaitForSeconds _: return Time.now >= until - 1e-5;
                 case WaitForSecondsRealtime _: return Time.unscaledNow >= until - 1e-5;
                 case AsyncOperation op: return op.isDone;
-                case Coroutine c: return c.done;
                 default: return true;
             }
         }

@@ -2,11 +2,10 @@
 // addition (Unity has no such class): the host runs frames, feeds touches, marks prefabs, puts
 // resources, pauses and quits through it. It also keeps the scene: the live objects, the
 // behaviours in creation order and the running coroutines, and sends the messages (Awake, OnEnable,
-// Start, FixedUpdate, Update, LateUpdate, OnDisable, OnDestroy, OnApplicationPause/Quit) by
-// reflection to the most derived declaration, whatever its access. An exception thrown by a
-// message, a coroutine or a Later action is logged and the frame goes on, as in Unity.
+// Start, FixedUpdate, Update, LateUpdate, OnDisable, OnApplicationPause/Quit) by reflection to the
+// most derived declaration, whatever its access. An exception thrown by a message, a coroutine or
+// a Later action is logged and the frame goes on, as in Unity.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
 using System.Reflection.Emit;
@@ -36,7 +35,7 @@ namespace UnityEngine
 
         // ---- host API ----
 
-        /// JSON file for PlayerPrefs: loaded when set, written at PlayerPrefs.Save, Pause(true) and Quit.
+        /// JSON file for PlayerPrefs: loaded when set, written at Pause(true) and Quit.
         public static string PrefsFile
         {
             get => prefsFile;
@@ -73,7 +72,7 @@ namespace UnityEngine
         /// phase works on a snapshot taken when it begins.
         public static void Frame(float deltaTime)
         {
-            Time.BeginFrame(Math.Max(0f, deltaTime));
+            Time.BeginFrame(deltaTime);
             RunLater();
             Input.BeginFrame();
             RunStarts();
@@ -99,13 +98,8 @@ namespace UnityEngine
             Refresh(go);
         }
 
-        /// For Resources.Load(path); a GameObject (or a component's) becomes a prefab.
-        public static void PutResource(string path, Object asset)
-        {
-            resources[path] = asset;
-            GameObject go = asset as GameObject ?? (asset as Component)?.gameObject;
-            if (!(go is null) && !go.IsAsset) MarkPrefab(go);
-        }
+        /// For Resources.Load(path): a prefab.
+        public static void PutResource(string path, Object asset) { resources[path] = asset; }
 
         /// Runs at the start of the next Frame (any thread may call it).
         public static void Later(Action action)
@@ -140,12 +134,18 @@ namespace UnityEngine
             Screen.height = height;
         }
 
-        /// Every scene behaviour (not prefabs), inactive ones included, in creation order.
-        public static List<MonoBehaviour> Behaviours() => behaviours.FindAll(b => !b.go.IsAsset);
-
-        /// A scene object by name, inactive ones included (an active one preferred). GameObject.Find,
-        /// as in Unity, sees active objects only.
-        public static GameObject FindAny(string name) => FindByName(name, true);
+        /// A scene object by name, inactive ones included (an active one preferred).
+        public static GameObject FindAny(string name)
+        {
+            GameObject fallback = null;
+            foreach (GameObject go in objects)
+            {
+                if (go.destroyed || go.IsAsset || go.name != name) continue;
+                if (go.activeInHierarchy) return go;
+                fallback ??= go;
+            }
+            return fallback;
+        }
 
         // ---- scene ----
 
@@ -161,24 +161,12 @@ namespace UnityEngine
             }
         }
 
-        internal static GameObject FindByName(string name, bool includeInactive)
-        {
-            GameObject fallback = null;
-            foreach (GameObject go in objects)
-            {
-                if (go.destroyed || go.IsAsset || go.name != name) continue;
-                if (go.activeInHierarchy) return go;
-                if (includeInactive && fallback is null) fallback = go;
-            }
-            return fallback;
-        }
-
         // ---- lifecycle ----
 
         /// Brings the behaviours of go and below up to date with their active state.
         internal static void Refresh(GameObject go)
         {
-            if (suspend > 0 || go is null || go.destroyed) return;
+            if (suspend > 0 || go.destroyed) return;
             foreach (Component c in go.components.ToArray())
                 if (c is MonoBehaviour b) Refresh(b);
             foreach (Transform child in go.transform.children.ToArray()) Refresh(child.go);
@@ -194,7 +182,6 @@ namespace UnityEngine
             {
                 b.awoken = true;
                 Send(b, "Awake");
-                if (b.destroyed) return;
             }
             bool on = b.awoken && b.isEnabled && go.activeInHierarchy;
             if (on != b.isOn)
@@ -242,17 +229,12 @@ namespace UnityEngine
             }
         }
 
-        /// Calls the message on target if its class (or a base class) declares it; a Start that
-        /// returns an IEnumerator runs as a coroutine.
+        /// Calls the message on target if its class (or a base class) declares it.
         internal static void Send(Object target, string message, params object[] args)
         {
             MethodInfo m = Message(target.GetType(), message, args.Length);
             if (m == null) return;
-            try
-            {
-                object result = m.Invoke(target, BindingFlags.DoNotWrapExceptions, null, args, null);
-                if (result is IEnumerator routine && message == "Start" && target is MonoBehaviour b) b.StartCoroutine(routine);
-            }
+            try { m.Invoke(target, BindingFlags.DoNotWrapExceptions, null, args, null); }
             catch (Exception e) { LogException(e, Name(target.GetType()) + "." + message); }
         }
 
@@ -274,24 +256,13 @@ namespace UnityEngine
             doomed.Add(obj);
         }
 
+        /// The game destroys GameObjects only.
         private static void DestroyNow(Object o)
         {
-            if (o.destroyed) return;
-            switch (o)
-            {
-                case GameObject go:
-                    Teardown(go);
-                    go.transform.parentT?.children.Remove(go.transform);
-                    go.transform.parentT = null;
-                    break;
-                case Component c:
-                    Teardown(c);
-                    c.go.components.Remove(c);
-                    break;
-                default:
-                    o.destroyed = true;
-                    break;
-            }
+            if (o.destroyed || !(o is GameObject go)) return;
+            Teardown(go);
+            go.transform.parentT?.children.Remove(go.transform);
+            go.transform.parentT = null;
         }
 
         private static void Teardown(GameObject go)
@@ -313,7 +284,6 @@ namespace UnityEngine
                     Send(b, "OnDisable");
                 }
                 Coroutine.StopAll(b);
-                if (b.awoken) Send(b, "OnDestroy");
                 behaviours.Remove(b);
             }
             c.destroyed = true;
@@ -324,11 +294,9 @@ namespace UnityEngine
         /// "Exception: Type: message (in Where)", plus where it was thrown when that is elsewhere.
         internal static void LogException(Exception e, string where)
         {
-            string line = "Exception: " + e.GetType().Name + ": " + e.Message;
             string thrown = e.TargetSite == null ? null : Where(e.TargetSite);
-            if (where != null) line += " (in " + where + (thrown != null && thrown != where ? ", thrown in " + thrown : "") + ")";
-            else if (thrown != null) line += " (thrown in " + thrown + ")";
-            Log?.Invoke(line);
+            Log?.Invoke("Exception: " + e.GetType().Name + ": " + e.Message
+                        + " (in " + where + (thrown != null && thrown != where ? ", thrown in " + thrown : "") + ")");
         }
 
         /// "Class.Method"; a lambda or iterator body is named after the method it was written in.

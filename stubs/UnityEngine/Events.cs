@@ -8,7 +8,6 @@ namespace UnityEngine.Events
 {
     public delegate void UnityAction();
     public delegate void UnityAction<T0>(T0 arg0);
-    public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
 
     [Serializable]
     public class UnityEvent
@@ -16,9 +15,6 @@ namespace UnityEngine.Events
         public List<UnityAction> listeners = new List<UnityAction>();
 
         public void AddListener(UnityAction call) { listeners.Add(call); }
-
-        /// Removes every listener equal to call (same method on the same target).
-        public void RemoveListener(UnityAction call) { listeners.RemoveAll(l => l == call); }
 
         public void RemoveAllListeners() { listeners.Clear(); }
 

@@ -2,7 +2,6 @@
 // a Transform and a list of components. Changing the active state runs Awake/OnEnable/OnDisable on
 // the behaviours below it (Engine.Refresh). A GameObject under Engine.MarkPrefab is an asset: never
 // active in the hierarchy, never found.
-using System;
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -30,8 +29,8 @@ namespace UnityEngine
 
         public bool activeInHierarchy => selfActive && !prefab && !destroyed && (t.parentT is null || t.parentT.go.activeInHierarchy);
 
-        [Obsolete("GameObject.active is obsolete. Use GameObject.SetActive(), GameObject.activeSelf or GameObject.activeInHierarchy.")]
-        public bool active { get => activeInHierarchy; set => SetActive(value); }
+        /// Obsolete in Unity.
+        public bool active => activeInHierarchy;
 
         /// Part of a prefab (an asset): marked, or under a marked object.
         internal bool IsAsset => prefab || (!(t.parentT is null) && t.parentT.go.IsAsset);
@@ -47,11 +46,6 @@ namespace UnityEngine
 
         public T AddComponent<T>() where T : Component
         {
-            if (typeof(T) == typeof(Transform))
-            {
-                Debug.LogError("AddComponent: " + name + " already has a Transform");
-                return null;
-            }
             var c = (T)Cloner.New(typeof(T));
             c.go = this;
             components.Add(c);
@@ -78,8 +72,5 @@ namespace UnityEngine
                 if (c is T found) list.Add(found);
             return list.ToArray();
         }
-
-        /// As in Unity: an active scene object of that name.
-        public static GameObject Find(string name) => Engine.FindByName(name, false);
     }
 }

@@ -2,9 +2,7 @@
 // object. A destroyed object compares equal to null and converts to false, as in Unity ("fake
 // null"); `?.` and `??` see the plain reference, as they do in Unity. Instantiate clones through
 // Cloner (Clone.cs); Destroy takes effect at the end of the frame.
-using System;
 using System.Collections.Generic;
-using System.Runtime.CompilerServices;
 
 namespace UnityEngine
 {
@@ -14,8 +12,6 @@ namespace UnityEngine
         internal bool destroyed;
 
         public virtual string name { get => objName; set => objName = value; }
-
-        public override int GetHashCode() => RuntimeHelpers.GetHashCode(this);
 
         public override bool Equals(object other)
         {
@@ -47,41 +43,28 @@ namespace UnityEngine
 
         // ---- destruction ----
 
-        /// Marks the object for destruction at the end of the current frame (OnDisable, OnDestroy).
+        /// Destroys the GameObject at the end of the current frame (OnDisable first).
         public static void Destroy(Object obj)
         {
-            if (!Alive(obj)) return;
-            if (obj is Transform)
-            {
-                Debug.LogError("Destroying the transform component is not permitted. Destroy the GameObject instead.");
-                return;
-            }
-            GameObject go = obj as GameObject ?? (obj as Component)?.gameObject;
-            if (!(go is null) && go.IsAsset)
-            {
-                Debug.LogError("Destroying assets is not permitted to avoid data loss.");
-                return;
-            }
-            Engine.QueueDestroy(obj);
+            if (Alive(obj)) Engine.QueueDestroy(obj);
         }
 
-        /// No scene is ever unloaded here, so this only checks what Unity checks.
+        /// No scene is ever unloaded here, so this only checks what Unity checks (the game passes GameObjects).
         public static void DontDestroyOnLoad(Object target)
         {
-            Transform t = (target as GameObject)?.transform ?? (target as Component)?.transform;
-            if (!(t is null) && !(t.parent is null))
+            if (!(((GameObject)target).transform.parent is null))
                 Debug.LogWarning("DontDestroyOnLoad only works for root GameObjects or components on root GameObjects.");
         }
 
         // ---- finding (scene objects only: never prefabs/assets) ----
 
-        public static T FindObjectOfType<T>(bool includeInactive = false) where T : Object
+        public static T FindObjectOfType<T>(bool includeInactive) where T : Object
         {
             foreach (T found in Engine.SceneObjects<T>(includeInactive)) return found;
             return null;
         }
 
-        public static T[] FindObjectsOfType<T>(bool includeInactive = false) where T : Object
+        public static T[] FindObjectsOfType<T>(bool includeInactive) where T : Object
             => new List<T>(Engine.SceneObjects<T>(includeInactive)).ToArray();
     }
 }

@@ -1,7 +1,7 @@
 // Stand-in for Unity's UnityEngine.PlayerPrefs (engine not available here): ints, floats and strings
-// by key, in memory; kept in a JSON file when the host names one (Engine.PrefsFile), written at
-// PlayerPrefs.Save, when the game goes to the background (paused) and when it quits. A key holds
-// one value of one type: reading it as another type gives the default, as in Unity.
+// by key, in memory; kept in a JSON file when the host names one (Engine.PrefsFile), written when
+// the game goes to the background (paused) and when it quits. A key holds one value of one type:
+// reading it as another type gives the default.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -41,11 +41,6 @@ namespace UnityEngine
             store.floats.Remove(key);
             store.strings.Remove(key);
         }
-
-        public static void DeleteAll() { store = new Store(); }
-
-        /// Writes everything to the file, if the host named one.
-        public static void Save() { Flush(); }
 
         /// Engine only: forgets everything, then uses file (null: none) and loads it when it exists.
         internal static void Reset(string path)

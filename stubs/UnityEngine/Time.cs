@@ -8,33 +8,24 @@ namespace UnityEngine
     {
         internal static double now, unscaledNow, fixedNow;
         internal static bool inFixed;
-        private static float scale = 1f, frameDelta, frameUnscaledDelta, fixedUnscaled = 0.02f;
+        private static float frameDelta, frameUnscaledDelta, fixedUnscaled = 0.02f;
 
-        public static float timeScale
-        {
-            get => scale;
-            set
-            {
-                if (value < 0) { Debug.LogError("Time.timeScale is out of range. The value must be 0 or more."); return; }
-                scale = value;
-            }
-        }
-
-        public static float fixedDeltaTime { get; set; } = 0.02f;
+        public static float timeScale { get; set; } = 1f;
+        public static float fixedDeltaTime => 0.02f;
         public static float deltaTime => inFixed ? fixedDeltaTime : frameDelta;
         public static float unscaledDeltaTime => inFixed ? fixedUnscaled : frameUnscaledDelta;
         public static float fixedUnscaledDeltaTime => fixedUnscaled;
         public static float time => (float)(inFixed ? fixedNow : now);
         public static float unscaledTime => (float)unscaledNow;
-        public static int frameCount { get; private set; }
+        internal static int frameCount;
 
         internal static void Reset()
         {
             now = unscaledNow = fixedNow = 0;
             inFixed = false;
-            scale = 1f;
+            timeScale = 1f;
             frameDelta = frameUnscaledDelta = 0;
-            fixedDeltaTime = fixedUnscaled = 0.02f;
+            fixedUnscaled = 0.02f;
             frameCount = 0;
         }
 
@@ -42,7 +33,7 @@ namespace UnityEngine
         {
             frameCount++;
             frameUnscaledDelta = delta;
-            frameDelta = delta * scale;
+            frameDelta = delta * timeScale;
             now += frameDelta;
             unscaledNow += delta;
         }
@@ -51,9 +42,9 @@ namespace UnityEngine
         internal static bool NextFixedStep()
         {
             inFixed = false;
-            if (fixedDeltaTime <= 0 || fixedNow + fixedDeltaTime > now + 1e-6) return false;
+            if (fixedNow + fixedDeltaTime > now + 1e-6) return false;
             fixedNow += fixedDeltaTime;
-            if (scale > 0) fixedUnscaled = fixedDeltaTime / scale;
+            if (timeScale > 0) fixedUnscaled = fixedDeltaTime / timeScale;
             inFixed = true;
             return true;
         }

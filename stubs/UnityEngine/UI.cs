@@ -22,22 +22,17 @@ namespace UnityEngine.UI
     public class Image : MonoBehaviour
     {
         public Sprite sprite;
-        public Color color = Color.white;
-        public bool raycastTarget = true;
-        public bool preserveAspect;
         private float _fillAmount = 1f;
 
         /// 0..1 (set values are clamped).
         public float fillAmount { get => _fillAmount; set => _fillAmount = Mathf.Clamp01(value); }
 
-        /// Sizes the image to its sprite's pixel size; no layout here, so nothing to do.
+        /// No layout here, so nothing to do.
         public void SetNativeSize() { }
     }
 
     public class Text : MonoBehaviour
     {
         public string text = "";
-        public Color color = Color.white;
-        public int fontSize = 14;
     }
 }
