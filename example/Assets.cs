@@ -344,11 +344,9 @@ namespace Example
 
             GameObject info = Make("HUDInfo", t, 540, 1820);
             HUD hud = ui.hud = Add<HUD>(info);
-            hud.type_img = Scene.Image("HUDType", info.transform, -400, 0, null);
             hud.value_txt = Scene.Text("HUDValue", info.transform, -300, 0);
             hud.progress_img = Scene.Image("HUDGoalBar", info.transform, 100, 0, "Bar");
             hud.progress_txt = Scene.Text("HUDProgress", info.transform, 100, -50);
-            hud.time_spr = Scene.Sprite("Clock"); hud.buyer_spr = Scene.Sprite("Guest");
             ui.targetShower = Make("TargetShower", t, 640, 1820).transform;
 
             GameObject chance = Make("AnotherChance", t, 540, 960);

@@ -8,14 +8,12 @@ using UnityEngine.UI;
 public class HUD : MonoBehaviour
 {
     public RTLTextMeshPro value_txt, progress_txt;
-    public Image progress_img, type_img;
-    public Sprite time_spr, buyer_spr;
+    public Image progress_img;
     private LevelData data;
 
     public void Init(LevelData _data)
     {
         data = _data;
-        type_img.sprite = data.type == LevelData.TypeLevel.Time ? time_spr : buyer_spr;
         UpdateValue(data.valueType);
         UpdateProgesBar(0, data.valueWining);
     }
