@@ -352,6 +352,8 @@ public class BuyerController : MonoBehaviour, ObjectPoolInterface
 
     internal void Hold()
     {
+        if (state != State.WaitForFood)
+            return;
         holdcash = time = 0;
         state = State.hold;
     }

@@ -113,6 +113,7 @@ public class BuyerManager : MonoBehaviour
         wave = 0;
         time = 0;
         end = false;
+        callEndGame = false;
         availableBuyer.Clear();
         countAvailableBuyer = countMakeBuyer = 0;
     }
@@ -191,6 +192,7 @@ public class BuyerManager : MonoBehaviour
         callEndGame = false;
         // Rewinds three waves so the last three customer entries spawn again.
         countMakeBuyer -= 3;
+        GameManager.level.UpdateBuyerCount(countMakeBuyer);
         wave -= 3;
         end = false;
     }

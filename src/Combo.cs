@@ -38,6 +38,7 @@ public class Combo : MonoBehaviour
     {
         count = 0;
         time = 0;
+        active = false;
         countShower = comboShowers_img.Length;
         UpdateShowers();
         if (LevelController.frezeCombo)

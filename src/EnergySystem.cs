@@ -98,7 +98,7 @@ public class EnergySystem : MonoBehaviour
     {
         // Adds the missing amount, e.g. capacity 5 and 2 held adds 3.
         nowHp = capecity - nowHp;
-        Init();
+        UpdateShower();
     }
 
     private void UpdateValue(uint _value)

@@ -11,7 +11,7 @@ public class GameManager : Singleton<GameManager>
 {
     public static LevelController level;
     public static MapController map;
-    public static bool Test;
+    public static readonly bool Test;
     public static Action saveAction;
     public static Action Restart;
 

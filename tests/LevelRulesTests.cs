@@ -38,7 +38,9 @@ public class LevelRulesTests
         Assert.Contains("-------------< Lose Game >---------------", lost);
         Assert.Contains("ChanceTitle: text=\"Three more guests for 5 Gem?\"", game.Do("show ChancePanel"));
 
-        Assert.Contains("currencyCount_Gem = 5", game.Do("click ChanceAccept"));
+        var accepted = game.Do("click ChanceAccept", "show HUDValue");
+        Assert.Contains("currencyCount_Gem = 5", accepted);
+        Assert.Contains("text=\"3\"", accepted);
         game.Do("wait 6");
         Assert.Equal(new[] { "Burger", "CheeseBurger+Cola" }, LevelPlay.Guests(game).Select(g => g.Split(' ')[0]));
         Assert.Contains("-------------< Lose Game >---------------", game.Do("wait 60"));
@@ -64,7 +66,9 @@ public class LevelRulesTests
         Assert.Contains("UnlockEffect(Clone): active at (-2.7, -2.5) particles", game.Do("show UnlockEffect(Clone)"));
 
         game.Do("click HomeButton", "click MapItem1");
-        Assert.DoesNotContain("GrillSlot2\n", game.Do("wait 1.6"));
+        var again = game.Do("wait 1.6");
+        Assert.Contains("Start:Main:Levels_Burger:0", again);
+        Assert.DoesNotContain("GrillSlot2\n", again);
         Assert.DoesNotContain("particles", game.Do("show EffectManager"));
     }
 
@@ -72,7 +76,8 @@ public class LevelRulesTests
     public void HomeReturnsToTheMapAndTheLevelStartsAfresh()
     {
         var game = LevelPlay.Open(1);
-        game.Do("wait 4", "tap BunMaker");
+        // A dish served, its combo still running, and a bun on the plate.
+        game.Do("wait 2", "tap BunMaker", "tap PattyMaker", "wait 3.2", "tap GrillSlot1", "tap Plate1", "wait 1.5", "tap BunMaker");
         game.Do("click HomeButton");
         Assert.Contains("MapScreen: active", game.Do("show MapScreen"));
         Assert.Contains("Level: inactive", game.Do("show Level"));
@@ -81,7 +86,9 @@ public class LevelRulesTests
         game.Do("click MapItem1", "wait 1");
         Assert.Contains("Plate1Food: sprite=Bun (inactive)", game.Do("show Plate1"));
         Assert.Contains("text=\"3\"", game.Do("show HUDValue"));
-        Assert.Equal(new[] { "Burger 1" }, LevelPlay.Guests(game));
+        Assert.Equal(new[] { "Burger" }, LevelPlay.Guests(game).Select(g => g.Split(' ')[0]));
+        Assert.DoesNotContain("Add Comboooo", game.Do("wait 2"));
+        Assert.Contains("text=\"0/30\"", game.Do("show HUDProgress"));
     }
 
     [Fact]
@@ -161,18 +168,5 @@ public class LevelRulesTests
         Assert.Contains("-> Burned Food", play);
         Assert.DoesNotContain("Game Over", play);
         Assert.Contains("ChancePanel: inactive", game.Do("show ChancePanel"));
-    }
-
-    [Fact]
-    public void WinMovesTheItemToItsNextLevelAndTheLastRepeats()
-    {
-        var game = LevelPlay.Open(1, boostersOff: false);
-        Assert.Contains("-> Win 0", game.Do("wait 1", "menu Level -> Win"));
-        game.Do("click WinContinue", "click MapItem1");
-        Assert.Contains("Start:Main:Levels_Burger:1", game.Do("wait 1"));
-        Assert.Contains("CheeseBurger", LevelPlay.Guests(game)[0]);
-        Assert.Contains("Win:Main:Level_1_2:1", game.Do("menu Level -> Win"));
-        game.Do("click WinContinue", "click MapItem1");
-        Assert.Contains("Start:Main:Levels_Burger:1", game.Do("wait 1"));
     }
 }

@@ -68,8 +68,10 @@ public class LevelTests
         game.Do("click WinContinue");
         Assert.Contains("WinPanel: image=Panel (inactive)", game.Do("show Map"));
         Assert.Contains("CoinCounterText: text=\"130\"", game.Do("show CoinCounter"));
-        // The item plays its next level now.
+        // The item plays its next level now, and its guests come.
         Assert.Contains("Start:Main:Levels_Burger:1", game.Do("click MapItem1", "wait 1"));
+        game.Do("wait 2");
+        Assert.StartsWith("CheeseBurger", LevelPlay.Guests(game)[0]);
     }
 
     [Fact]
@@ -186,7 +188,9 @@ public class LevelTests
     public void GuestsLoseTheirPatienceUnlessHeld()
     {
         var game = LevelPlay.Open(1);
-        game.Do("wait 12");
+        // Only a waiting guest is held: the first, still walking in, goes on to its seat.
+        game.Do("wait 1.5", "click PowerUp01", "wait 10.5");
+        Assert.Contains("Guest(Clone): active at (0, 6)", game.Do("show Guest(Clone)"));
         Assert.All(LevelPlay.Guests(game), g => Assert.InRange(LevelPlay.Patience(g), 0.5f, 0.8f));
         Assert.Contains("GameAnalytics design: PowerUp_02", game.Do("click PowerUp02"));
         Assert.Equal(new[] { "Burger 1", "CheeseBurger+Cola 1" }, LevelPlay.Guests(game));

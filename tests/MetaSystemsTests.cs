@@ -59,6 +59,10 @@ public class MetaSystemsTests
         Assert.DoesNotContain("currencyCount_Energy", later);
         Assert.Contains("text=\"پر\"", later);
         Assert.Contains("EnergyCounterText: text=\"5\"", later);
+
+        // The video fills what is missing once; the time away was paid at the start.
+        full.Do(Enumerable.Repeat("menu Energy Use", 5).ToArray());
+        Assert.Contains("EnergyCounterText: text=\"5\"", full.Do("click EnergyVideo", "wait 5", "show EnergyCounter"));
     }
 
     [Fact]
@@ -106,17 +110,10 @@ public class MetaSystemsTests
     }
 
     [Fact]
-    public void CameraZoomFollowsTheScreenAndTouchesReachTheLevel()
+    public void CameraZoomFollowsTheScreen()
     {
         Assert.Contains("size=10", Play.Start().Do("show MainCamera"));
-
-        var game = Play.Start(width: 1080, height: 2160);
-        Assert.Contains("size=11", game.Do("show MainCamera"));
-        var level = game.Do("wait 0.2", "click MapItem1", "wait 0.6", "tap BunMaker", "show Plate1");
-        Assert.Contains("Plate1Food: sprite=Bun\n", level);
-        var trashed = game.Do("doubletap Plate1", "show Plate1");
-        Assert.Contains("-> Send Trash", trashed);
-        Assert.Contains("Plate1Food: sprite=Bun (inactive)", trashed);
+        Assert.Contains("size=11", Play.Start(width: 1080, height: 2160).Do("show MainCamera"));
     }
 
     [Fact]

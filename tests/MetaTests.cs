@@ -95,7 +95,7 @@ public class MetaTests
         Assert.Contains("currencyCount_Gem = 12", game.Do("click AchievementClaim"));
         panel = game.Do("show AchievementPanel");
         Assert.Contains("AchievementCompleted: image=Check\n", panel);
-        Assert.DoesNotContain("currencyCount_", game.Do("click AchievementClaim"));
+        Assert.DoesNotContain("currencyCount_", game.Do("click AchievementTest", "click AchievementClaim"));
     }
 
     [Fact]
@@ -111,6 +111,7 @@ public class MetaTests
         Assert.Contains("ShopBest1: image=BestSelling (inactive)", shop);
         Assert.Contains("ShopReward1b: image=none (inactive)", shop);
 
+        Assert.Contains("read-only", game.Do("set GameManager.Test true"));
         Assert.DoesNotContain("currencyCount_", game.Do("click ShopBuy2", "wait 0.2"));
 
         Bazaar.Poolakey.Payment.NextPurchasePaid = true;
@@ -147,8 +148,11 @@ public class MetaTests
         var prefs = Play.NewPrefs();
         var game = Play.Start(prefs);
         game.Do("wait 0.2", "click SpinerButton", "click SpinButton", "wait 5");
-        var log = "";
-        for (int i = 0; i < 5; i++) log += game.Do("click SpinButton", "wait 5");
+        // The video drives the spin button itself: hidden while the spin it paid for rolls.
+        var log = game.Do("click SpinButton", "wait 1", "show SpinButton");
+        Assert.Contains("SpinButton: inactive at", log);
+        log += game.Do("wait 4");
+        for (int i = 0; i < 4; i++) log += game.Do("click SpinButton", "wait 5");
         Assert.Contains("onRewardedAd rewarded", log);
         Assert.Contains("Error: Not Found Shower", log);   // the FastCook slice: no counter, credited at once
         var wheel = game.Do("show SpinerPanel");

@@ -67,7 +67,7 @@ namespace Dalsaza.system.Achievement
             now++;
             // Recomputed each time, so progress above the target stays claimable until it is
             // claimed.
-            readyReward = now >= nowLevel.value;
+            readyReward = !finish && now >= nowLevel.value;
             if (shower != null)
             {
                 shower.UpdateData();
@@ -83,7 +83,7 @@ namespace Dalsaza.system.Achievement
         public bool Use(ObscuredInt _value)
         {
             now += _value;
-            readyReward = now >= nowLevel.value;
+            readyReward = !finish && now >= nowLevel.value;
             if (shower != null)
             {
                 shower.UpdateData();
@@ -98,8 +98,7 @@ namespace Dalsaza.system.Achievement
             {
                 readyReward = false;
                 CurrencyManager.Instance.AddCurrency(nowLevel.reward,"Achivment", name);
-                // The last level sets finish and keeps level at its final value. If now is still
-                // above that target, a later Use can make the reward claimable again.
+                // The last level sets finish and keeps level at its final value.
                 if (level + 1 >= levels.Length)
                 {
                     finish = true;
