@@ -52,12 +52,13 @@ public class AdsUnit : MonoBehaviour
 
     private void Awake()
     {
-        Shower_txt.text = "???";
-        // Only the day of the month is compared with the stamp written in Success. Without
+        if (Shower_txt != null)
+            Shower_txt.text = "???";
+        // The date, as a count of days, is compared with the stamp written in Success. Without
         // saveDay, the count restarts on every Awake.
         if (saveDay)
         {
-            if (PlayerPrefs.GetInt("Day" + name,-1)!=DateTime.Now.Day)
+            if (PlayerPrefs.GetInt("Day" + name,-1)!=(DateTime.Today - DateTime.MinValue).Days)
             {
                 CountShow = 0;
             }
@@ -174,7 +175,7 @@ public class AdsUnit : MonoBehaviour
         if (saveDay)
         {
             // Stamps the day only after a view, so Awake can tell when to reset the count.
-            PlayerPrefs.SetInt("Day" + name, DateTime.Now.Day);
+            PlayerPrefs.SetInt("Day" + name, (DateTime.Today - DateTime.MinValue).Days);
         }
         GameAnalytics.NewDesignEvent("Video:"+name);
     }

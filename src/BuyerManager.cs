@@ -12,16 +12,19 @@ public class BuyerManager : MonoBehaviour
     public BuyerController[] prefabsBuyer;
     private int index;
     /// <summary>
-    /// Round-robin over the pool without checking activity; HideAllBuyer sets index to -1 so the
-    /// first pick is slot 0.
+    /// Round-robin over the pool, passing over guests still on screen; HideAllBuyer sets index to -1
+    /// so the first pick is slot 0.
     /// </summary>
     public BuyerController empetyBuyer
     {
         get
         {
-            index++;
-            if (index >= pool.Count)
-                index = 0;
+            do
+            {
+                index++;
+                if (index >= pool.Count)
+                    index = 0;
+            } while (pool[index].GetState());
             return pool[index];
         }
     }
@@ -251,6 +254,8 @@ public class BuyerManager : MonoBehaviour
     /// </summary>
     public void HoldOne()
     {
+        if (countAvailableBuyer == 0)
+            return;
         int _index = 0;
         for (int a = 1; a < countAvailableBuyer; a++)
         {

@@ -117,6 +117,9 @@ public class Combo : MonoBehaviour
     public IEnumerator Remove(float _time)
     {
         yield return new WaitForSeconds(_time);
+        // A payout that came first has already closed the combo.
+        if (count == 0)
+            yield break;
         // Index is count-1 clamped to [0, capecity-1]; e.g. count 3 pays rewards[2]. rewards needs
         // at least capecity entries.
         cash = rewards[Mathf.Clamp(count-1, 0, capecity-1)];

@@ -83,8 +83,9 @@ public class CookingMachineController : MonoBehaviour, Model.Machin
 
     public bool ReciveItem(FoodItemController _food, FoodItem _item)
     {
+        // A locked slot is inactive, though Restart leaves it Empety.
         for (int a = 0; a < places.Length; a++)
-            if (places[a].state == State.Empety)
+            if (places[a].state == State.Empety && places[a].gameObject.activeSelf)
             {
                 places[a].SetItem(_food, _item);
                 return true;
@@ -110,11 +111,11 @@ public class CookingMachineController : MonoBehaviour, Model.Machin
             else
             {
                 bool reciv = false;
-                // Offers the same item _count times, and may fill several slots on the next
-                // machine. It is cleared here if any were accepted.
+                // Offers the item _count times, each with a fresh pooled food, and may fill several
+                // slots on the next machine. It is cleared here if any were accepted.
                 for (int a = 0; a < _count; a++)
                 {
-                    if (nextMachine.ReciveItem(cash.food, cash.data))
+                    if (nextMachine.ReciveItem(ObjectPoolManager.Instance.FindEmpty(GameManager.level.foodPrefab.gameObject).GetComponent<FoodItemController>(), cash.data))
                         reciv = true;
                 }
                 if (cash)

@@ -487,7 +487,7 @@ public class LevelController : MonoBehaviour
     public void ShowAnotherChance(ExtraChanceData _data, UnityAction _action)
     {
         // If no second-chance data is set, the game ends at once.
-        if (!extraChance)
+        if (!_data)
             Gameover();
         else
             ui.anotherChangce.Show(_data, _action, () =>

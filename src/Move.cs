@@ -31,6 +31,8 @@ public class Move : MonoBehaviour, Dalsaza.Tool.ObjectPool.ObjectPoolInterface
         // does not fire again.
         if (CashTime >= time)
         {
+            // The base scale is put back, so the next Born starts from it.
+            transform.localScale = scale;
             endAction.Invoke();
             Hide();
         }
@@ -50,8 +52,8 @@ public class Move : MonoBehaviour, Dalsaza.Tool.ObjectPool.ObjectPoolInterface
             txt.text = "+" + _value;
         }
         sr.sprite = _sr;
-        // Captures the current scale as the base the curve multiplies, so it must be called before
-        // any curve scaling is applied.
+        // Captures the current scale as the base the curve multiplies; a finished flight has put
+        // it back.
         scale = transform.localScale;
         transform.position = start = _start;
         target = _target;

@@ -59,7 +59,7 @@ public class RewardSystem : MonoBehaviour
             print(lastDate);
             var timex = DateTime.Now - lastDate;
             ObscuredUInt nowAdd = (ObscuredUInt)Math.Clamp((ObscuredUInt)(timex.TotalSeconds / timeFillHeart), 0,
-                capecity);
+                capecity - nowHp);
             AddHp(nowAdd);
             print(timex.TotalSeconds + "s _ " + nowAdd);
 
@@ -73,6 +73,7 @@ public class RewardSystem : MonoBehaviour
                     AddHp(1);
                 timeCash = timeFillHeart;
             }
+            UpdateShower();
         }
 
         CurrencyManager.Instance.data.currencies[(int) type.type].AddShower(UpdateValue,

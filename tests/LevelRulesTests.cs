@@ -118,11 +118,12 @@ public class LevelRulesTests
     [Fact]
     public void ComboAtItsCapPaysTheTopRewardOnce()
     {
-        // Freeze combo on: 4 s between dishes.
+        // Freeze combo on: 4 s between dishes. The fifth comes 3.6 s after the fourth, so the timer runs
+        // out within the cap's second.
         var game = LevelPlay.Open(2, before: "set LevelController.frezeCombo true");
         game.Do("wait 1", "tap BunMaker", "wait 6.36", "tap FriesMaker", "wait 3.16", "tap FryerSlot1", "wait 2.96",
             "tap SodaSlot1", "wait 0.06", "tap FriesMaker", "wait 0.06", "tap PattyMaker", "wait 2.96", "tap FryerSlot1",
-            "wait 0.16", "tap GrillSlot1", "wait 0.96", "tap Plate1", "wait 0.66");
+            "wait 0.16", "tap GrillSlot1", "wait 3.2", "tap Plate1", "wait 0.66");
         string combo = game.Do("show Combo");
         Assert.Contains("ComboFreezeStar5: image=IceStar\n", combo);
         Assert.Contains("ComboTimer: image=IceClock fill=0.", combo);

@@ -188,8 +188,10 @@ public class LevelTests
     public void GuestsLoseTheirPatienceUnlessHeld()
     {
         var game = LevelPlay.Open(1);
+        // With nobody in yet there is no one to hold.
+        Assert.Contains("GameAnalytics design: PowerUp_01", game.Do("wait 0.55", "click PowerUp01"));
         // Only a waiting guest is held: the first, still walking in, goes on to its seat.
-        game.Do("wait 1.5", "click PowerUp01", "wait 10.5");
+        game.Do("wait 0.95", "click PowerUp01", "wait 10.5");
         Assert.Contains("Guest(Clone): active at (0, 6)", game.Do("show Guest(Clone)"));
         Assert.All(LevelPlay.Guests(game), g => Assert.InRange(LevelPlay.Patience(g), 0.5f, 0.8f));
         Assert.Contains("GameAnalytics design: PowerUp_02", game.Do("click PowerUp02"));

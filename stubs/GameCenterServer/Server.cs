@@ -5,7 +5,8 @@
 //                           device id, named "Guest<id>"); answers its access token and user.
 //   PUT  games/score        header "Authorization: Bearer <token>", body {game_id, score_1..score_5}:
 //                           keeps the user's best value of each score key sent, per game; answers
-//                           the game's top 10 by score_1 and the user's rank.
+//                           that score record {id, user_id, game_id, score_1..score_5, created_at,
+//                           updated_at}.
 //   GET  games/leader-boards?game_id=&count=&order_by_key=score_N&league=   (same header): the top
 //                           `count` users of that game by that key, with the caller's rank (1-based,
 //                           0 when the caller has sent no score for that game). `league` is accepted
@@ -43,6 +44,8 @@ namespace GameCenterServer
 
         private class ScoreRecord
         {
+            public int id;
+            public DateTime createdAt;
             public readonly int[] best = new int[ScoreKeys.Length];
         }
 
@@ -68,6 +71,7 @@ namespace GameCenterServer
         private readonly Dictionary<string, UserRecord> usersByToken = new Dictionary<string, UserRecord>();
         private readonly Dictionary<int, UserRecord> usersById = new Dictionary<int, UserRecord>();
         private readonly Dictionary<int, Board> boards = new Dictionary<int, Board>();
+        private int scoreIds;
         private int lastUserId;
 
         private readonly HttpListener listener;
@@ -322,7 +326,7 @@ namespace GameCenterServer
                 ScoreRecord record;
                 if (!board.scores.TryGetValue(user.id, out record))
                 {
-                    record = new ScoreRecord();
+                    record = new ScoreRecord { id = ++scoreIds, createdAt = DateTime.UtcNow };
                     board.scores.Add(user.id, record);
                 }
                 for (int i = 0; i < ScoreKeys.Length; i++)
@@ -331,7 +335,12 @@ namespace GameCenterServer
                         record.best[i] = sent[i].Value;
                 }
                 board.updatedAt = DateTime.UtcNow;
-                return Successful("score saved", BoardData(board, user, 0, 10));
+                JObject saved = new JObject { ["id"] = record.id, ["user_id"] = user.id, ["game_id"] = gameId };
+                for (int i = 0; i < ScoreKeys.Length; i++)
+                    saved[ScoreKeys[i]] = record.best[i];
+                saved["created_at"] = record.createdAt;
+                saved["updated_at"] = board.updatedAt;
+                return Successful("score saved", saved);
             }
         }
 

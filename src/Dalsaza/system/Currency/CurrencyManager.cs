@@ -231,7 +231,7 @@ namespace Dalsaza.system.Currency
                 return;
             }
 
-            // Nothing is credited yet. ItemRewardShower credits the amount when the icon arrives.
+            // Nothing is credited yet. ItemRewardShower credits the amount when the icon is hidden.
             shower.Show(_value, _category, _item, _startPos, cashtr.position);
         }
         #endregion

@@ -7,8 +7,8 @@ namespace Dalsaza.system.Currency
 {
 
     /// <summary>
-    /// Pooled reward icon that flies first away from its target, then onto it, and only credits the
-    /// currency when it arrives.
+    /// Pooled reward icon that flies first away from its target, then onto it, and credits the
+    /// currency when it is hidden: on arrival, or earlier if it is hidden or disabled on the way.
     /// </summary>
     public class ItemRewardShower : MonoBehaviour, ObjectPoolInterface
     {
@@ -59,6 +59,14 @@ namespace Dalsaza.system.Currency
             gameObject.SetActive(false);
         }
 
+        private void OnDisable()
+        {
+            if (reward == null)
+                return;
+            CurrencyManager.Instance.AddCurrency(reward, category, item);
+            reward = null;
+        }
+
         /// <summary>
         /// Uses unscaled time so the flight keeps moving while Time.timeScale is zero.
         /// </summary>
@@ -80,9 +88,6 @@ namespace Dalsaza.system.Currency
 
                 if (Vector2.Distance(transform.position, target2) < 5)
                 {
-                    // The currency is credited only here, so a shower hidden or disabled before it
-                    // arrives never credits the reward.
-                    CurrencyManager.Instance.AddCurrency(reward, category, item);
                     Hide();
                 }
             }

@@ -47,7 +47,8 @@ namespace Dalsaza.system.Server
             Leage _leage = null;
             for (int i = 0; i < leages.Length; i++)
             {
-                if (leages[i].Chek(_score))
+                // A score past the top league's range belongs to the top league.
+                if (leages[i].Chek(_score) || (i == leages.Length - 1 && _score >= leages[i].score.y))
                 {
                     _leage = leages[i];
                 }
@@ -97,10 +98,10 @@ namespace Dalsaza.system.Server
             Put put = new Put();
             yield return put.Send(GameCenter.url_Main + url_SendScore, JsonConvert.SerializeObject(scoreData), GameCenter.key);
             print(put.result);
-            RootLeaderBord data = JsonConvert.DeserializeObject<RootLeaderBord>(put.result);
+            Root data = JsonConvert.DeserializeObject<Root>(put.result);
             if (data.status == "successful")
             {
-                dataLeader = data.data;
+                this.data = data.data;
             }
         }
 

@@ -12,8 +12,7 @@ namespace Dalsaza.system.Server
         public void Show(LeaderBord.LeagueLeaderBord _user,int _rank)
         {
             gameObject.SetActive(true);
-            if (_user.user.data == string.Empty)
-                name_txt.text = _user.user.username;
+            name_txt.text = _user.user.username;
       
             score_txt.text = _user.score_1.ToString();
             rank_txt.text = _rank.ToString();

@@ -158,7 +158,7 @@ namespace Dalsaza.system.Spiner
             index = 0;
             for (int i = 0; i < array.Count; i++)
             {
-                if (chance <= 0)
+                if (chance < 0)
                     break;
                 index = i;
                 chance -= array[i].package.Chance;
