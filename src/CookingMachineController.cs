@@ -31,10 +31,10 @@ public class CookingMachineController : MonoBehaviour, Model.Machin
     public void Init()
     {
         // The station is disabled when the level has no food that its output leads to.
-        bool aaa = GameManager.level.data.ExistFood(data.foodItem.nextFood);
+        bool pass = GameManager.level.data.ExistFood(data.foodItem.nextFood);
 
-        print(name + " ___ " + aaa);
-        if (!aaa)
+        print(name + " ___ " + pass);
+        if (!pass)
         {
             gameObject.SetActive(false);
             return;
@@ -63,10 +63,10 @@ public class CookingMachineController : MonoBehaviour, Model.Machin
     {
         // Slots at or above the previously stored unlocked count are new, so they show the
         // level-up effect.
-        int aaa = PlayerPrefs.GetInt("Count_" + name, (int)(float)data.level.levels[0].values[0].value);
+        int count = PlayerPrefs.GetInt("Count_" + name, (int)(float)data.level.levels[0].values[0].value);
         for (int a = 0; a < places.Length; a++)
         {
-            if (a >= aaa)
+            if (a >= count)
                 places[a].ShowLevelUp();
         }
         PlayerPrefs.SetInt("Count_" + name, (int)(float)data.level.nowLevel.values[0].value);

@@ -69,16 +69,16 @@ public class EnergySystem : MonoBehaviour
             DateTime lastDate = JsonConvert.DeserializeObject<DateTime>(ObscuredPrefs.GetString("Time",
                 JsonConvert.SerializeObject(DateTime.Now)));
             print(lastDate);
-            var timex = DateTime.Now - lastDate;
+            var timeAway = DateTime.Now - lastDate;
             // Example: timeFillHeart 20, 65 s away gives 3 units, capped at what the meter lacks.
-            ObscuredUInt nowAdd = (ObscuredUInt)Math.Clamp((ObscuredUInt)(timex.TotalSeconds / timeFillHeart), 0,
+            ObscuredUInt nowAdd = (ObscuredUInt)Math.Clamp((ObscuredUInt)(timeAway.TotalSeconds / timeFillHeart), 0,
                 capecity - nowHp);
             AddHp(nowAdd);
-            print(timex.TotalSeconds + "s _ " + nowAdd);
+            print(timeAway.TotalSeconds + "s _ " + nowAdd);
 
             // The leftover countdown loses the remainder, e.g. 65 % 20 = 5. If the saved value was
             // 3, the result is -2, so one more unit is added and the timer restarts.
-            timeCash = ObscuredPrefs.GetFloat("TimeCash", timeFillHeart) - (float) timex.TotalSeconds %
+            timeCash = ObscuredPrefs.GetFloat("TimeCash", timeFillHeart) - (float) timeAway.TotalSeconds %
                 timeFillHeart;
             if (timeCash < 0)
             {

@@ -41,13 +41,13 @@ public class ProgressBarController : MonoBehaviour
                 // shared material.
                 if (!Application.isPlaying) return;
 
-                var _Sprite = progress.sprite.textureRect;
+                var rect = progress.sprite.textureRect;
                 // UV rect of the sprite inside its atlas, as fractions of the texture size, so the
                 // shader can clip within that region.
-                Vector4 data = new Vector4(_Sprite.x / progress.sprite.texture.width,
-                                                                _Sprite.y / progress.sprite.texture.height,
-                                                                _Sprite.width / progress.sprite.texture.width,
-                                                                _Sprite.height / progress.sprite.texture.height);
+                Vector4 data = new Vector4(rect.x / progress.sprite.texture.width,
+                                                                rect.y / progress.sprite.texture.height,
+                                                                rect.width / progress.sprite.texture.width,
+                                                                rect.height / progress.sprite.texture.height);
                 progress.material.SetVector("_SpriteData", data);
                 break;
             case Type.Vertical:

@@ -57,15 +57,15 @@ public class RewardSystem : MonoBehaviour
             DateTime lastDate = JsonConvert.DeserializeObject<DateTime>(ObscuredPrefs.GetString("Time",
                 JsonConvert.SerializeObject(DateTime.Now)));
             print(lastDate);
-            var timex = DateTime.Now - lastDate;
-            ObscuredUInt nowAdd = (ObscuredUInt)Math.Clamp((ObscuredUInt)(timex.TotalSeconds / timeFillHeart), 0,
+            var timeAway = DateTime.Now - lastDate;
+            ObscuredUInt nowAdd = (ObscuredUInt)Math.Clamp((ObscuredUInt)(timeAway.TotalSeconds / timeFillHeart), 0,
                 capecity - nowHp);
             AddHp(nowAdd);
-            print(timex.TotalSeconds + "s _ " + nowAdd);
+            print(timeAway.TotalSeconds + "s _ " + nowAdd);
 
             // Example: 65 s away with timeFillHeart 20 subtracts 5 from the saved countdown. A
             // negative result adds one unit and restarts at 20.
-            timeCash = ObscuredPrefs.GetFloat("TimeCash", timeFillHeart) - (float) timex.TotalSeconds %
+            timeCash = ObscuredPrefs.GetFloat("TimeCash", timeFillHeart) - (float) timeAway.TotalSeconds %
                 timeFillHeart;
             if (timeCash < 0)
             {

@@ -41,7 +41,7 @@ namespace Dalsaza.system.Spiner
         private float start;
         private float cashTime;
         private int length;
-        private float cashDegree;
+        private float arrowDegree;
         private int index;
         public AdsUnit video;
         [Header("-> Sfx")]
@@ -143,12 +143,12 @@ namespace Dalsaza.system.Spiner
             print("Spin");
             rolling = true;
             int chance = 0;
-            List<ItemSpiner> array = new List<ItemSpiner>();
+            List<ItemSpiner> unclaimed = new List<ItemSpiner>();
             for (int i = 0; i < length; i++)
             {
                 if (!showers[i].claim)
                 {
-                    array.Add(showers[i]);
+                    unclaimed.Add(showers[i]);
                     chance += showers[i].package.Chance;
 
                 }
@@ -156,23 +156,23 @@ namespace Dalsaza.system.Spiner
             }
             chance = UnityEngine.Random.Range(0, chance);
             index = 0;
-            for (int i = 0; i < array.Count; i++)
+            for (int i = 0; i < unclaimed.Count; i++)
             {
                 if (chance < 0)
                     break;
                 index = i;
-                chance -= array[i].package.Chance;
+                chance -= unclaimed[i].package.Chance;
             }
             roter.eulerAngles = new Vector3(0, 0, nowDegree);
-            array[index].Claim();
-            reward = array[index];
-            targetDegree = array[index].DefaultPos + (UnityEngine.Random.Range(0, 10) > 5 ? UnityEngine.Random.Range(-20, 0) : UnityEngine.Random.Range(0, 20));
-            print("----------->" + array[index].DefaultPos + "----------->" + targetDegree + "___ " + array[index].name);
+            unclaimed[index].Claim();
+            reward = unclaimed[index];
+            targetDegree = unclaimed[index].DefaultPos + (UnityEngine.Random.Range(0, 10) > 5 ? UnityEngine.Random.Range(-20, 0) : UnityEngine.Random.Range(0, 20));
+            print("----------->" + unclaimed[index].DefaultPos + "----------->" + targetDegree + "___ " + unclaimed[index].name);
             targetDegree += 360 * UnityEngine.Random.Range(7, 10);
             nowDegree = start = nowDegree % 360;
-            cashDegree2 = nowDegree;
+            soundDegree = nowDegree;
             cashTime = 0;
-            cashDegree = -22;
+            arrowDegree = -22;
             aniLigth.SetBool("Show", true);
 
         }
@@ -251,15 +251,15 @@ namespace Dalsaza.system.Spiner
             {
                 cashTime += Time.unscaledDeltaTime;
                 nowDegree = Mathf.Lerp(start, targetDegree, curveSpeed.Evaluate(cashTime / time));
-                if (nowDegree - cashDegree2 > 45)
+                if (nowDegree - soundDegree > 45)
                 {
-                    cashDegree2 = nowDegree;
+                    soundDegree = nowDegree;
                     SoundController.Instance.Play(rolling_sfx);
                 }
                 roter.eulerAngles = new Vector3(0, 0, nowDegree);
-                if (nowDegree - cashDegree > 45)
+                if (nowDegree - arrowDegree > 45)
                 {
-                    cashDegree = nowDegree;
+                    arrowDegree = nowDegree;
                     aniArrow.ResetTrigger("Show");
                     aniArrow.SetTrigger("Show");
                 }
@@ -281,7 +281,7 @@ namespace Dalsaza.system.Spiner
             SoundController.Instance.Play(give_Reward);
 
         }
-        private float cashDegree2;
+        private float soundDegree;
         public enum State
         {
             Free,
