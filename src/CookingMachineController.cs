@@ -63,13 +63,13 @@ public class CookingMachineController : MonoBehaviour, Model.Machin
     {
         // Slots at or above the previously stored unlocked count are new, so they show the
         // level-up effect.
-        int count = PlayerPrefs.GetInt("Count_" + name, (int)(float)data.level.levels[0].values[0].value);
+        int count = PlayerPrefs.GetInt("Count_" + name, (int)data.level.levels[0].values[0].value);
         for (int a = 0; a < places.Length; a++)
         {
             if (a >= count)
                 places[a].ShowLevelUp();
         }
-        PlayerPrefs.SetInt("Count_" + name, (int)(float)data.level.nowLevel.values[0].value);
+        PlayerPrefs.SetInt("Count_" + name, (int)data.level.nowLevel.values[0].value);
     }
 
     /// <summary>

@@ -77,11 +77,11 @@ public class MakerController : MonoBehaviour, CameraController.Click, Model.Mach
         print(name);
         // When no value is saved, the current index is used, so the unlock effect shows only after
         // the saved level index grows.
-        int count = PlayerPrefs.GetInt($"Count_{name}", (int)item.level.index);
+        int count = PlayerPrefs.GetInt($"Count_{name}", item.level.index);
 
         if(item.level.index > count)
             EffectManager.instance.Show(Dalsaza.SpecialData.Particle.Unlock, transform.position);
 
-        PlayerPrefs.SetInt($"Count_{name}", (int)item.level.index);
+        PlayerPrefs.SetInt($"Count_{name}", item.level.index);
     }
 }

@@ -84,7 +84,7 @@ namespace Dalsaza.system.Shop
         {
             if (result.status == Status.Success)
             {
-                GameAnalyticsSDK.GameAnalytics.NewBusinessEvent("USD", (int)(float)(float)item.price, "Gem Pack", item.name, "Game Play");
+                GameAnalyticsSDK.GameAnalytics.NewBusinessEvent("USD", (int)item.price, "Gem Pack", item.name, "Game Play");
                 AddReward(item, "Shop", "");
             }
             print("-------------------------");
