@@ -20,10 +20,10 @@ public class LevelController : MonoBehaviour
         public CurrencyManager.CurrencyNeeded needKey;
         public Sprite map;
         /// <summary>
-        /// Travel needs enough of currency index 8. value shows progress, for example "3/5".
+        /// Travel needs enough keys. value shows progress, for example "3/5".
         /// </summary>
-        public bool allow => needKey.count <= CurrencyManager.Instance.data.currencies[8].sum;
-        public string value => $"{CurrencyManager.Instance.data.currencies[8].sum.ToString()}/{needKey.count.ToString()}";
+        public bool allow => needKey.count <= CurrencyManager.Instance.data.currencies[(int)Dalsaza.SpecialData.NameCurrency.Key].sum;
+        public string value => $"{CurrencyManager.Instance.data.currencies[(int)Dalsaza.SpecialData.NameCurrency.Key].sum.ToString()}/{needKey.count.ToString()}";
         public void Init()
         {
             if (shower == null)
