@@ -29,7 +29,7 @@ static class Play
     /// Runs the commands one after another and returns all they printed.
     public static string Do(this Host host, params string[] commands) => string.Concat(commands.Select(host.Run));
 
-    /// Boosters off, as JOBS.md says: they are on by default in the first commit.
+    /// Boosters off: the game has them on by default.
     public static string BoostersOff(this Host host) => host.Do("set LevelController.autoDelivery false",
         "set LevelController.fastCock false", "set LevelController.doubleCoin false",
         "set LevelController.notBurn false", "set LevelController.frezeCombo false");
